@@ -1,0 +1,9 @@
+namespace Organiser
+{
+	public class DataModal
+	{
+		public DataModal ()
+		{
+		}
+	}
+}
