@@ -12,9 +12,9 @@ namespace Organiser
 		{
 			InitializeComponent ();
 
-			logo.Source = ImageSource.FromResource ("Organiser.Images.logo-header.png", null);
-			bannerImage.Source = ImageSource.FromResource ("Organiser.Images.event-services-banner-1.jpg", null);
-			arrowRight.Source = ImageSource.FromResource ("Organiser.Images.arrow-right.jpg", null);
+			logo.Source = ImageSource.FromResource ("Organiser.Images.logo-header.png");
+			bannerImage.Source = ImageSource.FromResource ("Organiser.Images.event-services-banner-1.jpg");
+			arrowRight.Source = ImageSource.FromResource ("Organiser.Images.arrow-right.jpg");
 		}
 
 

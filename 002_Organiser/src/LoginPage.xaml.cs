@@ -19,8 +19,8 @@ namespace Organiser
 		public LoginPage ()
 		{
 			InitializeComponent ();
-			logo.Source = ImageSource.FromResource ("Organiser.Images.logo-header.png", null);
-			close.Source = ImageSource.FromResource ("Organiser.Images.close.png", null);
+			logo.Source = ImageSource.FromResource ("Organiser.Images.logo-header.png");
+			close.Source = ImageSource.FromResource ("Organiser.Images.close.png");
 			poweredBy.Text = "Powered by " + AppSettings.poweredBy;
 		}
 
