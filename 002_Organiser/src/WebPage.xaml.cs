@@ -9,7 +9,7 @@ namespace Organiser {
         }
 
         async void Close_Tapped(object sender, System.EventArgs e) {
-            await Navigation.PopModalAsync();
+            await Navigation.PopAsync();
         }
     }
 }

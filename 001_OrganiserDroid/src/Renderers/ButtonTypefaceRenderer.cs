@@ -4,6 +4,8 @@ using Organiser.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Button), typeof(ButtonTypefaceRenderer))]
+
 namespace Organiser.Droid.Renderers
 {
     public class ButtonTypefaceRenderer : ButtonRenderer

@@ -3,6 +3,8 @@ using Organiser.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Label), typeof(LabelTypefaceRenderer))]
+
 namespace Organiser.Droid.Renderers
 {
     public class LabelTypefaceRenderer : LabelRenderer
