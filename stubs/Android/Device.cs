@@ -107,7 +107,7 @@ namespace Android
             var shown = Shows(element);
             if (shown != null)
             {
-                Console.WriteLine("  " + element.GetType().Name + (element.StyleId == null ? "" : " " + element.StyleId) + ": " + shown);
+                Console.WriteLine("  " + element.GetType().Name + (element.StyleId == null ? "" : " " + element.StyleId) + ": " + shown.Replace("\n", "\\n"));
             }
             var rows = element is ListView list ? ((ITemplatedItemsView<Cell>)list).TemplatedItems.Cast<Element>()
                 : element is CarouselView carousel ? carousel.ItemsSource.Cast<object>().Select(item => Bound(carousel.ItemTemplate, item))
@@ -117,7 +117,7 @@ namespace Android
                 int index = 0;
                 foreach (var row in rows)
                 {
-                    Console.WriteLine("    row " + index++ + ": " + string.Join(" | ", Flatten(row).Select(Shows).Where(text => text != null)));
+                    Console.WriteLine("    row " + index++ + ": " + string.Join(" | ", Flatten(row).Select(Shows).Where(text => !string.IsNullOrEmpty(text))));
                 }
                 return;
             }

@@ -260,7 +260,7 @@ namespace Xamarin.Forms.Platform.Android
 
         internal void Back()
         {
-            if (!Top.SendBackButtonPressed() && modals.Count > 0)
+            if (!(modals.LastOrDefault() ?? Application.MainPage).SendBackButtonPressed() && modals.Count > 0)
             {
                 Application.NavigationProxy.PopModalAsync();
             }
