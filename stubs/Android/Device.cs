@@ -52,18 +52,19 @@ namespace Android
             switch (command[0])
             {
                 case "type":
-                    page.FindByName<InputView>(words[0]).Text = words.Length > 1 ? words[1] : "";
-                    break;
-                case "tap":
-                    if (!Tap(page, command[1]))
+                    var input = Named<InputView>(page, words[0]);
+                    if (input != null)
                     {
-                        Console.WriteLine("nothing to tap: " + command[1]);
+                        input.Text = words.Length > 1 ? words[1] : "";
                     }
                     break;
+                case "tap":
+                    Tap(page, command[1]);
+                    break;
                 case "row":
-                    var list = page.FindByName<ListView>(words[0]);
+                    var list = Named<ListView>(page, words[0]);
                     int index = int.Parse(words[1]);
-                    list.NotifyRowTapped(index, ((ITemplatedItemsView<Cell>)list).TemplatedItems[index]);
+                    list?.NotifyRowTapped(index, ((ITemplatedItemsView<Cell>)list).TemplatedItems[index]);
                     break;
                 case "scan":
                     ((ZXingScannerPage)page).Read(command[1]).Wait();
@@ -79,6 +80,24 @@ namespace Android
 
         static IEnumerable<Element> Visible(Element element) =>
             ((IElementController)element).LogicalChildren.Where(child => !(child is VisualElement view) || view.IsVisible);
+
+        static T Named<T>(Page page, string name) where T : Element
+        {
+            var found = page.FindByName<T>(name);
+            if (found == null)
+            {
+                Console.WriteLine("nothing named " + name);
+            }
+            return found;
+        }
+
+        static void Tap(Page page, string name)
+        {
+            if (!Tap((Element)page, name))
+            {
+                Console.WriteLine("nothing to tap: " + name);
+            }
+        }
 
         static bool Tap(Element element, string name)
         {
