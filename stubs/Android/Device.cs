@@ -67,7 +67,14 @@ namespace Android
                     list?.NotifyRowTapped(index, ((ITemplatedItemsView<Cell>)list).TemplatedItems[index]);
                     break;
                 case "scan":
-                    ((ZXingScannerPage)page).Read(command[1]).Wait();
+                    if (page is ZXingScannerPage scanner)
+                    {
+                        scanner.Read(command[1]).Wait();
+                    }
+                    else
+                    {
+                        Console.WriteLine("no scanner page on top");
+                    }
                     break;
                 case "back":
                     Platform.Current.Back();
