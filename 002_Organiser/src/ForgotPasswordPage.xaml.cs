@@ -24,11 +24,15 @@ namespace Organiser {
         }
 
         private async void CheckLogin() {
-            string url = AppSettings.apiUrl + "password.php?email=" + WebUtility.UrlEncode(txtUserName.Text);
-            string data = await _client.GetStringAsync(url);
+            try {
+                string url = AppSettings.apiUrl + "password.php?email=" + WebUtility.UrlEncode(txtUserName.Text);
+                string data = await _client.GetStringAsync(url);
 
-            await DisplayAlert("Password reset link sent to your email.", "", "OK");
-            await Navigation.PopModalAsync();
+                await DisplayAlert("Password reset link sent to your email.", "", "OK");
+                await Navigation.PopModalAsync();
+            } catch (Exception ex) {
+                await DisplayAlert("", ex.Message, "OK");
+            }
         }
 
         async void Close_Tapped(object sender, EventArgs e) {

@@ -141,12 +141,13 @@ namespace Organiser
 			}
 		}
 
-		private async void Signout_Clicked(object sender, EventArgs e)
+		private void Signout_Clicked(object sender, EventArgs e)
 		{
 			//clear setting login info
 			Settings.LoggedinUserId = string.Empty;
 
-			await Navigation.PushAsync (new IntroUrlPage ());
+			// A new stack, as at a signed-out start, so back can't return to the events.
+			Application.Current.MainPage = new NavigationPage (new IntroUrlPage ());
 		}
 
 		private async void ScanQR_Clicked()

@@ -46,30 +46,36 @@ namespace Organiser
             // Text contains ticket number and time, separated by space
             // Eg. 0A0SN69BV 2017-09-11T16:30:00
             // Get ticket number separated by space
-            string checkResult = result;
-            string ticketNo = "";
-            if (checkResult.IndexOf(' ') > 0)
+            try
             {
-                ticketNo = checkResult.Substring(0, checkResult.IndexOf(' '));
+                string checkResult = result;
+                string ticketNo = checkResult;
+                if (checkResult.IndexOf(' ') > 0)
+                {
+                    ticketNo = checkResult.Substring(0, checkResult.IndexOf(' '));
+                }
+
+                string url = AppSettings.apiUrl + "tickets.php?ticket=" + Uri.EscapeDataString(ticketNo) + "&organiser_id=" + Uri.EscapeDataString(orgaiserId ?? string.Empty);
+                var content = await _client.GetStringAsync(url);
+                TicketData response = JsonConvert.DeserializeObject<TicketData>(content);
+
+                if (response.ticket.ToLower() == "valid")
+                {
+                    lblResult.Text = "Last scanned ticket:\n" + ticketNo + "\n(TICKET VALID)";
+                    lblResult.TextColor = Color.Green;
+                    await DisplayAlert("Ticket Valid", "", "OK");
+                }
+                else
+                {
+                    lblResult.Text = "Last scanned ticket:\n" + ticketNo + "\n(" + response.ticket + ")";
+                    lblResult.TextColor = Color.Red;
+                    await DisplayAlert("Ticket Invalid", response.ticket, "OK");
+                }
             }
-
-            string url = AppSettings.apiUrl + "tickets.php?ticket=" + Uri.EscapeDataString(ticketNo) + "&organiser_id=" + Uri.EscapeDataString(orgaiserId ?? string.Empty);
-            var content = await _client.GetStringAsync(url);
-            TicketData response = JsonConvert.DeserializeObject<TicketData>(content);
-
-            if (response.ticket.ToLower() == "valid")
+            catch (Exception ex)
             {
-                lblResult.Text = "Last scanned ticket:\n" + ticketNo + "\n(TICKET VALID)";
-                lblResult.TextColor = Color.Green;
-                await DisplayAlert("Ticket Valid", "", "OK");
+                await DisplayAlert("", ex.Message, "OK");
             }
-            else
-            {
-                lblResult.Text = "Last scanned ticket:\n" + ticketNo + "\n(" + response.ticket + ")";
-                lblResult.TextColor = Color.Red;
-                await DisplayAlert("Ticket Invalid", response.ticket, "OK");
-            }
-
         }
     }
 }

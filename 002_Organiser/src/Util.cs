@@ -24,14 +24,14 @@ namespace Organiser
 
 
 			string text = html;
-			// Entities are decoded first, so an encoded "&lt;b&gt;" becomes "<b>" and is stripped
-			// below like a real tag.
-			text = WebUtility.HtmlDecode(text);
 			// Whitespace between tags is squeezed before the breaks are turned into newlines, so
 			// those newlines survive the later strip.
 			text = tagWhiteSpaceRegex.Replace(text, "><");
 			text = lineBreakRegex.Replace(text, Environment.NewLine);
 			text = stripFormattingRegex.Replace(text, string.Empty);
+			// Entities are decoded after the strip, so an encoded "&lt;" stays in the text as "<"
+			// and is not taken for the start of a tag.
+			text = WebUtility.HtmlDecode(text);
 
 			return text;
 		}

@@ -188,6 +188,13 @@ namespace Xamarin.Forms.Platform.Android
                 Console.WriteLine("alert: " + alert.Title + " | " + alert.Message);
                 alert.SetResult(alert.Accept != null);
             });
+            application.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(Application.MainPage))
+                {
+                    Appear(application.MainPage);
+                }
+            };
             Appear(application.MainPage);
         }
 

@@ -43,6 +43,11 @@ namespace Organiser.Tests
             Assert.Contains("[ForgotPasswordPage]", screens[3]);
             Assert.Contains("alert: Password reset link sent to your email. | ", screens[5]);
             Assert.Contains("[LoginPage]", screens[5]);
+
+            phone.SiteDown();
+            screens = phone.Run("tap Login_Tapped", "tap ForgotPassword_Clicked", "type txtUserName " + Anna, "tap ForgotPassword_Clicked");
+            Assert.Contains("alert:  | ", screens[4]);
+            Assert.Contains("[ForgotPasswordPage]", screens[4]);
         }
 
         [Fact]
@@ -160,7 +165,9 @@ namespace Organiser.Tests
         {
             using var phone = new Phone();
             phone.SignedIn("7");
-            Assert.Contains("[IntroUrlPage]", phone.Run("tap Signout_Clicked")[1]);
+            var screens = phone.Run("tap Signout_Clicked", "back");
+            Assert.Contains("[IntroUrlPage]", screens[1]);
+            Assert.Contains("[IntroUrlPage]", screens[2]);
             Assert.StartsWith("[IntroUrlPage]", phone.Run()[0]);
         }
 

@@ -84,10 +84,16 @@ namespace Organiser.Tests
 
         static string FindRoot(string folder) => File.Exists(Path.Combine(folder, "Organiser.sln")) ? folder : FindRoot(Path.GetDirectoryName(folder.TrimEnd('/')));
 
-        public void Dispose()
+        // The events site stops answering, as when the phone is offline.
+        public void SiteDown()
         {
             site.Kill(true);
             site.WaitForExit();
+        }
+
+        public void Dispose()
+        {
+            SiteDown();
             Directory.Delete(storage, true);
         }
     }

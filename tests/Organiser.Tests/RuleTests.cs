@@ -9,7 +9,7 @@ namespace Organiser.Tests
         public void UtilConvertsBetweenHtmlAndPlainText()
         {
             Assert.Equal("Tom & Jerry\nLine two", Util.HtmlToPlainText("<p>Tom &amp; <b>Jerry</b><BR />Line two</p>"));
-            Assert.Equal("bold", Util.HtmlToPlainText("&lt;b&gt;bold&lt;/b&gt;"));
+            Assert.Equal("<b>bold</b>", Util.HtmlToPlainText("&lt;b&gt;bold&lt;/b&gt;"));
             Assert.Equal("", Util.HtmlToPlainText(null));
             Assert.Equal("a<br />b < c", Util.PlainTextToHtml("a\nb < c"));
             Assert.Equal("", Util.PlainTextToHtml(null));

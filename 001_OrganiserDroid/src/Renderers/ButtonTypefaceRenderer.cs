@@ -12,10 +12,11 @@ namespace Organiser.Droid.Renderers
     {
         protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
         {
-            // Base runs first so Control exists.
+            // Base runs first so Control exists. A detached renderer has no Element, and a null
+            // family leaves the typeface alone.
             base.OnElementChanged(e);
 
-            FontUtils.ApplyTypeface(Control, Element.FontFamily);
+            FontUtils.ApplyTypeface(Control, Element?.FontFamily);
         }
 
         protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)

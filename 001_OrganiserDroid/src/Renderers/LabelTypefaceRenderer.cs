@@ -14,7 +14,8 @@ namespace Organiser.Droid.Renderers
             base.OnElementChanged(e);
 
             // Must follow base, which creates the native Control whose typeface this replaces.
-            FontUtils.ApplyTypeface(Control, Element.FontFamily);
+            // A detached renderer has no Element, and a null family leaves the typeface alone.
+            FontUtils.ApplyTypeface(Control, Element?.FontFamily);
         }
     }
 }
