@@ -62,7 +62,7 @@ namespace Organiser.Tests
         // after command i.
         public string[] Run(params string[] commands)
         {
-            var app = Process.Start(new ProcessStartInfo("dotnet", $"\"{Built("stubs/Android", "Mono.Android.dll")}\" \"{Built("001_OrganiserDroid", "Organiser.Droid.dll")}\"")
+            var app = Process.Start(new ProcessStartInfo("dotnet", $"\"{Built("stubs/Android", "Mono.Android.dll")}\" \"{Built("Organiser.Droid", "Organiser.Droid.dll")}\"")
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
