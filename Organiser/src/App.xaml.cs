@@ -29,9 +29,9 @@ namespace Organiser
 			}
 
 			if (Helpers.Settings.LastLoginDate != string.Empty) {
-				var then = DateTime.UtcNow;
-				var now = Convert.ToDateTime( Helpers.Settings.LastLoginDate );
-				TimeSpan ts = then.Subtract (now);
+				var now = DateTime.UtcNow;
+				var lastLogin = Convert.ToDateTime( Helpers.Settings.LastLoginDate );
+				TimeSpan ts = now.Subtract (lastLogin);
 				if ( ts.TotalMinutes < 30 )
 				{
 					// Update last login

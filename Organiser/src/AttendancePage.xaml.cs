@@ -8,14 +8,14 @@ namespace Organiser {
     public partial class AttendancePage : ContentPage {
         HttpClient _client = new HttpClient();
         string liveEventId = "";
-        string orgaiserId;
+        string organiserId;
 
         public AttendancePage(string liveEventId) {
             InitializeComponent();
 
             logo.Source = ImageSource.FromResource("Organiser.Images.logo-header.png");
             arrowLeft.Source = ImageSource.FromResource("Organiser.Images.arrow-left.png");
-            orgaiserId = Organiser.Helpers.Settings.LoggedinUserId;
+            organiserId = Organiser.Helpers.Settings.LoggedinUserId;
 
             this.liveEventId = liveEventId;
             LoadData();
@@ -28,9 +28,9 @@ namespace Organiser {
             }
 
             try {
-                string url = AppSettings.apiUrl + "attendance.php?id=" + liveEventId + "&organiser_id=" + orgaiserId;
-                var contentsBytes = await _client.GetStringAsync(url);
-                var data = JsonConvert.DeserializeObject<AttendanceData>(contentsBytes);
+                string url = AppSettings.apiUrl + "attendance.php?id=" + liveEventId + "&organiser_id=" + organiserId;
+                var contentJson = await _client.GetStringAsync(url);
+                var data = JsonConvert.DeserializeObject<AttendanceData>(contentJson);
 
                 totalTickets.Text = data.Summary.Total;
                 attended.Text = data.Summary.Attended;

@@ -8,13 +8,13 @@ using Organiser.Helpers;
 namespace Organiser {
     public partial class ContactPage : ContentPage {
         HttpClient _client = new HttpClient();
-        string orgaiserId;
+        string organiserId;
 
         public ContactPage() {
             InitializeComponent();
             logo.Source = ImageSource.FromResource("Organiser.Images.logo-header.png");
             close.Source = ImageSource.FromResource("Organiser.Images.close.png");
-            orgaiserId = Organiser.Helpers.Settings.LoggedinUserId;
+            organiserId = Organiser.Helpers.Settings.LoggedinUserId;
         }
 
         protected override void OnAppearing() {
@@ -34,7 +34,7 @@ namespace Organiser {
         private async void SendRequest() {
             try {
                 string encodedMsg = WebUtility.UrlEncode(Util.HtmlToPlainText(txtMsg.Text));
-                string url = AppSettings.apiUrl + "request.php?organiser_id=" + orgaiserId + "&msg=" + encodedMsg;
+                string url = AppSettings.apiUrl + "request.php?organiser_id=" + organiserId + "&msg=" + encodedMsg;
                 string data = await _client.GetStringAsync(url);
                 await DisplayAlert("Reguest sent.", "", "OK");
                 await Navigation.PopModalAsync();

@@ -11,7 +11,7 @@ namespace Organiser
 		
 		EventDetailData eventDetailData;
 		EventData eventData;
-		string orgaiserId;
+		string organiserId;
 		HttpClient _client = new HttpClient();
 
 		public EventDetailPastPage(EventData _eventData)
@@ -20,7 +20,7 @@ namespace Organiser
 			logo.Source = ImageSource.FromResource ("Organiser.Images.logo-header.png");
 			arrowLeft.Source = ImageSource.FromResource ("Organiser.Images.arrow-left.png");
 
-			orgaiserId = Settings.LoggedinUserId;
+			organiserId = Settings.LoggedinUserId;
 			eventData = _eventData;
 			// Loads in the background; the page shows unbound until the reply arrives or an alert
 			// reports the error.
@@ -32,7 +32,7 @@ namespace Organiser
 			try {
 				// Both the event id and the signed-in organiser are sent, so the server can match
 				// the event to that organiser.
-				String apiUrl = AppSettings.apiUrl + "event_details.php?id=" + eventData.id + "&organiser_id=" + orgaiserId;
+				String apiUrl = AppSettings.apiUrl + "event_details.php?id=" + eventData.id + "&organiser_id=" + organiserId;
 
 				var contentJson = await _client.GetStringAsync(new Uri(apiUrl));
 

@@ -12,7 +12,7 @@ namespace Organiser
 
         public static readonly string Rock = "\uF255";
         public static readonly string Paper = "\uF256";
-        public static readonly string Scizzors = "\uF257";
+        public static readonly string Scissors = "\uF257";
 
         public static readonly string Home = "\uF015";
         public static readonly string StreetView = "\uF21D";

@@ -72,9 +72,9 @@ namespace Organiser
 					checking = false;
 				}
 
-			} catch (Exception e1)
+			} catch (Exception ex)
 			{
-				await DisplayAlert ("", e1.Message, "OK");
+				await DisplayAlert ("", ex.Message, "OK");
 				checking = false;
 			}
 		}

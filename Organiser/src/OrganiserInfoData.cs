@@ -13,7 +13,7 @@ namespace Organiser
         public string logo { get; set; }
         public string  bio { get; set; }
 
-        public string bioHtmlEncoded
+        public string bioPlainText
         {
             get
             { return Util.HtmlToPlainText(bio); }

@@ -14,7 +14,7 @@ namespace Organiser
 		/// after a failed request.
 		/// </summary>
 		OrganiserData organiserData;
-		string orgaiserId;
+		string organiserId;
 		HttpClient _client = new HttpClient();
 		/// <summary>
 		/// Id of the first future event, passed to the attendance page; empty until events load or
@@ -27,7 +27,7 @@ namespace Organiser
 			InitializeComponent ();
 			logo.Source = ImageSource.FromResource ("Organiser.Images.logo-header.png");
 
-			orgaiserId = Settings.LoggedinUserId;
+			organiserId = Settings.LoggedinUserId;
 
 			// Not awaited: the constructor returns before any list is filled, so the page first
 			// shows without data.
@@ -43,7 +43,7 @@ namespace Organiser
 		private async void LoadOrganiserData()
 		{
 			try {
-				String apiUrl = AppSettings.apiUrl + "events.php?organiser_id=" + orgaiserId;
+				String apiUrl = AppSettings.apiUrl + "events.php?organiser_id=" + organiserId;
 
 				var contentJson = await _client.GetStringAsync(new Uri(apiUrl));
 				organiserData = JsonConvert.DeserializeObject<OrganiserData>(contentJson);
@@ -199,7 +199,7 @@ namespace Organiser
 
 				// The ticket text comes from the QR code, so it is escaped before going into the
 				// query string.
-				String apiUrl = AppSettings.apiUrl + "tickets.php?ticket=" + Uri.EscapeDataString(scanData) + "&organiser_id=" + orgaiserId;
+				String apiUrl = AppSettings.apiUrl + "tickets.php?ticket=" + Uri.EscapeDataString(scanData) + "&organiser_id=" + organiserId;
 
 				var contentJson = await _client.GetStringAsync(new Uri(apiUrl));
 				TicketData ticketData = JsonConvert.DeserializeObject<TicketData>(contentJson);

@@ -9,7 +9,7 @@ namespace Organiser
 	public partial class ProfilePage : ContentPage
 	{
 		OrganiserInfoData organiserInfoData;
-		string orgaiserId;
+		string organiserId;
 		HttpClient _client = new HttpClient();
 
 		public ProfilePage()
@@ -18,7 +18,7 @@ namespace Organiser
 			logo.Source = ImageSource.FromResource ("Organiser.Images.logo-header.png");
 			arrowLeft.Source = ImageSource.FromResource ("Organiser.Images.arrow-left.png");
 
-			orgaiserId = Settings.LoggedinUserId;
+			organiserId = Settings.LoggedinUserId;
 
 			RenderPage ();
 		}
@@ -26,7 +26,7 @@ namespace Organiser
 		private async void RenderPage()
 		{
 			try {
-				String apiUrl = AppSettings.apiUrl + "organiser.php?organiser_id=" + orgaiserId;
+				String apiUrl = AppSettings.apiUrl + "organiser.php?organiser_id=" + organiserId;
 
 				var contentJson = await _client.GetStringAsync(new Uri(apiUrl));
 				organiserInfoData = JsonConvert.DeserializeObject<OrganiserInfoData>(contentJson);
@@ -85,7 +85,7 @@ namespace Organiser
 					}
 
 					if (!String.IsNullOrEmpty (organiserInfoData.social.soundcloud)) {
-						lblSoundCoud.IsVisible = true;
+						lblSoundCloud.IsVisible = true;
 
 						var tapGestureRecognizer = new TapGestureRecognizer ();
 						tapGestureRecognizer.Command = new Command (() => 
@@ -94,7 +94,7 @@ namespace Organiser
 						});
 
 						tapGestureRecognizer.NumberOfTapsRequired = 1;
-						lblSoundCoud.GestureRecognizers.Add(tapGestureRecognizer);
+						lblSoundCloud.GestureRecognizers.Add(tapGestureRecognizer);
 					}
 
 					if (!String.IsNullOrEmpty (organiserInfoData.social.instagram)) {

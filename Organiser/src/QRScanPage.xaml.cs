@@ -14,13 +14,13 @@ namespace Organiser
 {
     public partial class QRScanPage : ContentPage
     {
-        private string orgaiserId;
+        private string organiserId;
         private readonly HttpClient _client = new HttpClient();
         
         public QRScanPage(EventData eventData)
         {
             this.BindingContext = eventData;
-            this.orgaiserId = Helpers.Settings.LoggedinUserId;
+            this.organiserId = Helpers.Settings.LoggedinUserId;
             InitializeComponent();
         }
 
@@ -55,7 +55,7 @@ namespace Organiser
                     ticketNo = checkResult.Substring(0, checkResult.IndexOf(' '));
                 }
 
-                string url = AppSettings.apiUrl + "tickets.php?ticket=" + Uri.EscapeDataString(ticketNo) + "&organiser_id=" + Uri.EscapeDataString(orgaiserId ?? string.Empty);
+                string url = AppSettings.apiUrl + "tickets.php?ticket=" + Uri.EscapeDataString(ticketNo) + "&organiser_id=" + Uri.EscapeDataString(organiserId ?? string.Empty);
                 var content = await _client.GetStringAsync(url);
                 TicketData response = JsonConvert.DeserializeObject<TicketData>(content);
 
