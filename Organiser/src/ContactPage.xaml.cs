@@ -35,7 +35,7 @@ namespace Organiser {
             try {
                 string encodedMsg = WebUtility.UrlEncode(Util.HtmlToPlainText(txtMsg.Text));
                 string url = AppSettings.apiUrl + "request.php?organiser_id=" + organiserId + "&msg=" + encodedMsg;
-                string data = await _client.GetStringAsync(url);
+                await _client.GetStringAsync(url);
                 await DisplayAlert("Reguest sent.", "", "OK");
                 await Navigation.PopModalAsync();
             } catch (Exception ex) {

@@ -26,7 +26,7 @@ namespace Organiser {
         private async void CheckLogin() {
             try {
                 string url = AppSettings.apiUrl + "password.php?email=" + WebUtility.UrlEncode(txtUserName.Text);
-                string data = await _client.GetStringAsync(url);
+                await _client.GetStringAsync(url);
 
                 await DisplayAlert("Password reset link sent to your email.", "", "OK");
                 await Navigation.PopModalAsync();

@@ -36,7 +36,7 @@ namespace Organiser
 
 		async void CheckLogin()
 		{
-			string username = Convert.ToString( txtUserName.Text ?? "" ).Trim();
+			string username = ( txtUserName.Text ?? "" ).Trim();
 			string password = txtPassword.Text;
 
 			if (username == "" || string.IsNullOrEmpty(password)) {

@@ -183,18 +183,17 @@ namespace Organiser
 		private async void ProcessQRData(string result)
 		{
 			try {
-				string data = result;
 				string scanData = "";
 
 				//if the scanned data has a space fill in the ticket number
 				//if not just copy scanned result directly
-				if (data.IndexOf(' ') > 0) {
+				if (result.IndexOf(' ') > 0) {
 					// Only the text before the first space is sent as the ticket number, e.g.
 					// "12345 VIP" becomes "12345". A leading space (index 0) falls through and
 					// sends the whole text.
-					scanData = data.Substring (0, data.IndexOf (' '));
+					scanData = result.Substring (0, result.IndexOf (' '));
 				} else {
-					scanData = data;
+					scanData = result;
 				}
 
 				// The ticket text comes from the QR code, so it is escaped before going into the

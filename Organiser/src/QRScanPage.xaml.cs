@@ -48,11 +48,10 @@ namespace Organiser
             // Get ticket number separated by space
             try
             {
-                string checkResult = result;
-                string ticketNo = checkResult;
-                if (checkResult.IndexOf(' ') > 0)
+                string ticketNo = result;
+                if (result.IndexOf(' ') > 0)
                 {
-                    ticketNo = checkResult.Substring(0, checkResult.IndexOf(' '));
+                    ticketNo = result.Substring(0, result.IndexOf(' '));
                 }
 
                 string url = AppSettings.apiUrl + "tickets.php?ticket=" + Uri.EscapeDataString(ticketNo) + "&organiser_id=" + Uri.EscapeDataString(organiserId ?? string.Empty);
